@@ -422,6 +422,11 @@ namespace Elnovex
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 
+			GoodPopupInput popup = window as GoodPopupInput;
+			AddInput(popup.input, placeholderPrompt, defaultInputText);
+			this.inputCallbackMethod = inputCallbackMethod;
+			currentInput = popup;
+
 			ShowPopup();
             ShowDecors(decors);
 			MadLevelEnabled(false);
@@ -898,7 +903,8 @@ namespace Elnovex
 		{
 			if (inputCallbackMethod != null)
 			{
-				inputCallbackMethod(currentInput.Value);
+				// Read through currentPopup, since the plain input popup leaves currentInput unset.
+				inputCallbackMethod((currentPopup as GoodPopupInput).Value);
 			}
 		}
 
