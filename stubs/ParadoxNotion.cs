@@ -1,4 +1,5 @@
 // Stand-in for ParadoxNotion's editor attributes and comparisons (part of NodeCanvas): not the framework.
+// The attributes only mark the fields and classes for the editor; nothing reads them but RequiredField.
 using System;
 
 namespace ParadoxNotion.Design
@@ -6,23 +7,19 @@ namespace ParadoxNotion.Design
     [AttributeUsage(AttributeTargets.Class)]
     public class CategoryAttribute : Attribute
     {
-        public readonly string category;
-        public CategoryAttribute(string category) { this.category = category; }
+        public CategoryAttribute(string category) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class IconAttribute : Attribute
     {
-        public readonly string iconName;
-        public readonly bool fixedColor;
-        public IconAttribute(string iconName, bool fixedColor = false) { this.iconName = iconName; this.fixedColor = fixedColor; }
+        public IconAttribute(string iconName, bool fixedColor = false) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SliderFieldAttribute : Attribute
     {
-        public readonly float min, max;
-        public SliderFieldAttribute(float min, float max) { this.min = min; this.max = max; }
+        public SliderFieldAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
