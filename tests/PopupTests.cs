@@ -46,10 +46,11 @@ public class PopupTests
     }
 
     [Fact]
-    public void ReusedPopupCallsBackOncePerPress()
+    public void PopupCallsBackOnceEachTimeItShowsThoughPressedTwice()
     {
         var popup = Scene.Popup<GoodPopupWindow>("generic-popup", 1);
         manager.ShowGenericPopup("generic-popup", "First", "Body", "OK", pressed.Add);
+        Scene.Press(popup, 0);
         Scene.Press(popup, 0);
         Scene.Frames(2);
         manager.ShowGenericPopup("generic-popup", "Second", "Body", "OK", pressed.Add);
@@ -70,7 +71,10 @@ public class PopupTests
     {
         var overlay = Scene.Decor(manager, "overlay");
         var popup = Scene.Popup<GoodPopupWindow>("reward-popup", 3);
+        var spare = Scene.Popup<GoodPopupWindow>("reward-popup", 3);
         manager.ShowGenericPopup("reward-popup", pressed.Add);
+        manager.ShowGenericPopup("reward-popup", pressed.Add);
+        Assert.False(spare.gameObject.activeSelf);
         Assert.True(overlay.activeSelf);
         AssertPressHides(popup, 2);
         Assert.False(overlay.activeSelf);
@@ -195,6 +199,8 @@ public class PopupTests
         var exit = Scene.Tween(notification.gameObject, "exit");
         exit.onComplete.AddListener(notification.AnimExitComplete);
         PoolManager.Pools["Popup"].Add("notification", notification.transform);
+        var panel = new GameObject("Level map").AddComponent<MadPanel>();
+        panel.gameObject.AddComponent<MadDragStopDraggable>();
         manager.ShowNotificationPopup("notification", "Level up!", 1f, "star");
         manager.ShowNotificationPopup("notification", "Ignored", 1f);
         Assert.Equal(new[] { "Level up!", "star" }, new[] { notification.bodyLabel.text, notification.icon.spriteName });
@@ -205,6 +211,7 @@ public class PopupTests
         Scene.Frames(1);
         Assert.False(notification.gameObject.activeSelf);
         Assert.False(manager.HasTimedPopup);
+        Assert.False(panel.ignoreInput);
     }
 
     [Fact]
@@ -227,6 +234,11 @@ public class PopupTests
         Scene.Frames(3);
         Assert.True(loading.gameObject.activeSelf);
         Scene.Frames(1);
+        Assert.False(loading.gameObject.activeSelf);
+
+        Scene.Popup<GoodPopupWindow>("generic-popup", 1);
+        manager.ShowLoadingPopup();
+        manager.ShowGenericPopup("generic-popup", "Title", "Body", "OK", pressed.Add);
         Assert.False(loading.gameObject.activeSelf);
     }
 

@@ -81,6 +81,9 @@ namespace Elnovex
 		/// <summary> /// Last spawned popup.  Used for OnPopupEnded events. /// </summary>
 		private string lastPopupName = string.Empty;
 
+		/// <summary> /// Set while CoHidePopup waits to despawn the current popup. /// </summary>
+		private bool isHiding;
+
 		/// <summary> \brief Override awake so we can ensure singleton control is enforced. </summary>
 		protected override void Awake()
 		{
@@ -305,6 +308,8 @@ namespace Elnovex
 		//not for notification popup with knurled button
 		public void ShowGenericPopup(string prefabString, UnityAction<int> buttonCallback) 
 		{   
+			if (currentPopup != null) return;
+
 			GoodPopupWindow window = PreparePopup(prefabString, string.Empty, buttonCallback);      
 
 			// Every button on the prefab is wired by its list index with empty text, so the
@@ -619,6 +624,7 @@ namespace Elnovex
             // its exit. currentTimed is still used here, so it is nulled last.
             currentTimed.OnAnimExitComplete -= HideNotification;
             currentTimed = null;
+            MadLevelEnabled(true);
             return;
         }
        
@@ -661,11 +667,12 @@ namespace Elnovex
 
         public void HidePopup()
         {
-            if (currentPopup == null) return;
+            if (currentPopup == null || isHiding) return;
             // Despawn is scheduled only when BackendController.Instance exists. Map input is
             // re-enabled right away either way, before the popup is gone.
             if (BackendController.Instance != null)
             {
+                isHiding = true;
                 StartCoroutine(CoHidePopup());
             }
             MadLevelEnabled(true);
@@ -688,6 +695,7 @@ namespace Elnovex
             HideDecors();			
             currentPopup = null;
             currentInput = null;
+            isHiding = false;
             yield return null;
         }
 
@@ -742,7 +750,9 @@ namespace Elnovex
                 inputCallbackMethod = callbackMethod as UnityAction<string>;
             }
 
-            // Clears the holders, currentLoading included, before currentPopup is set below.
+            // A loading popup still on screen is hidden and its timeout stopped, then the holders
+            // are cleared before currentPopup is set below.
+            HideLoadingPopup();
             ResetHolders();
 
             currentPopup = popup;
@@ -914,6 +924,9 @@ namespace Elnovex
 		/// </summary>
 		public void ButtonPressed (int buttonIndex)
 		{           
+			// A second press during the hide delay is ignored, so the callback runs once.
+			if (isHiding) return;
+
 			// An input popup (currentInput set) stays open after a press, so its callback can
 			// still read the entered value, and it is closed with HideInput. Any other popup
 			// starts hiding before the callback runs.
