@@ -265,7 +265,6 @@ namespace Elnovex
             if (currentPopup != null) return;
 
             GoodPopupWindow window = PreparePopupWindow(prefabString, titleText, bodyText, buttonCallbackMethod);
-			List<UIButton> buttons = window.Buttons;                        
             
             AddButton(window.Buttons[0], 0, button1Text);
             
@@ -280,7 +279,6 @@ namespace Elnovex
 			if (currentPopup != null) return;
 
 			GoodPopupWindow window = PreparePopupWindow(prefabString, titleText, bodyText, buttonCallbackMethod);
-			List<UIButton> buttons = window.Buttons;                        
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 			AddButton(window.Buttons[1], 1, button2Text);
@@ -295,7 +293,6 @@ namespace Elnovex
 			if (currentPopup != null) return;
 
 			GoodPopupWindow window = PreparePopupWindow(prefabString, titleText, bodyText, buttonCallbackMethod);
-			List<UIButton> buttons = window.Buttons;                        
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 			AddButton(window.Buttons[1], 1, button2Text);
@@ -334,7 +331,6 @@ namespace Elnovex
 
 			GoodPopupWindow window = PreparePopup("error-popup", text, buttonCallbackMethod);      
 
-            List<UIButton> buttons = window.Buttons; 
 			AddButton(window.Buttons[0], 0, button1Text);
 
 			ShowPopup();
@@ -352,7 +348,6 @@ namespace Elnovex
             // ButtonPressed like a plain one.
             GoodPopupWindow window = PreparePopup("input-popup", text, inputCallbackMethod);
 
-            List<UIButton> buttons = window.Buttons;
             AddButton(window.Buttons[0], 0, button1Text);
 
 
@@ -369,7 +364,6 @@ namespace Elnovex
 
 			GoodPopupWindow window = PreparePopup("PromoCode-Popup", titleText, bodyText, buttonCallbackMethod);
 
-			List<UIButton> buttons = window.Buttons;                        
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 			AddButton(window.Buttons[1], 1, button2Text);			
@@ -400,7 +394,6 @@ namespace Elnovex
 				window = PreparePopupNoBody("PromoCodeWithSubBtn-Popup-Smart", titleText, bodyText, buttonCallbackMethod);
 			}
 
-            List<UIButton> buttons = window.Buttons;
 
             AddButton(window.Buttons[0], 0, button1Text);
             AddButton(window.Buttons[1], 1, button2Text);
@@ -423,7 +416,6 @@ namespace Elnovex
 
 			GoodPopupWindow window = PreparePopup("AutoSubscribeSuccess-Popup", titleText, bodyText, buttonCallbackMethod);
 
-			List<UIButton> buttons = window.Buttons;                        
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 
@@ -443,7 +435,6 @@ namespace Elnovex
 
 			GoodPopupWindow window = PreparePopup("Register-Popup", bodyText, buttonCallbackMethod);
 
-			List<UIButton> buttons = window.Buttons;                        
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 			
@@ -465,7 +456,6 @@ namespace Elnovex
 
 			GoodPopupWindow window = PreparePopupWindow("MysteryBox-Popup", titleText, bodyText, buttonCallbackMethod);
 
-			List<UIButton> buttons = window.Buttons;                        
 			
 			// Routed to ButtonPressedMysteryBox, which does not hide the popup, so the box stays
 			// open while MysteryBoxPlayAnim runs its steps.
@@ -483,7 +473,6 @@ namespace Elnovex
 
 			GoodPopupWindow window = PreparePopup("Verify-Popup", bodyText, buttonCallbackMethod);
 
-			List<UIButton> buttons = window.Buttons;                        
 			
 			AddButton(window.Buttons[0], 0, button1Text);
 			AddButton(window.Buttons[1], 1, button2Text);
@@ -541,7 +530,6 @@ namespace Elnovex
 			GoodPopupWindow window = PreparePopup("confirmation-popup", text, buttonCallbackMethod);
 		    window.TitleText = title;
 
-            List<UIButton> buttons = window.Buttons; 
 			AddButton(window.Buttons[0], 0, button1Text);
 			AddButton(window.Buttons[1], 1, button2Text);
 
@@ -558,7 +546,6 @@ namespace Elnovex
 
             GoodPopupWindow window = PreparePopup("settings-Popup", string.Empty, buttonCallbackMethod);
 
-            List<UIButton> buttons = window.Buttons;
 
             AddButton(window.Buttons[0], 0, string.Empty);
             AddButton(window.Buttons[1], 1, string.Empty);
@@ -585,7 +572,7 @@ namespace Elnovex
                 popup.IconSpriteName = spriteName;
             }
 
-            ShowNotification(window as GoodPopupTimed);
+            ShowNotification(window);
             MadLevelEnabled(false);
             // OnHideNotification is invoked by name, so renaming it stops notifications from
             // closing. The seconds count from now, enter tween included.
@@ -770,7 +757,6 @@ namespace Elnovex
             currentInput = null;
             currentLoading = null;            
             currentPopup = null;
-            currentInput = null;
         }
 
         public GoodPopupWindow PreparePopup (string prefabString, string text, System.Delegate callbackMethod)
