@@ -120,8 +120,8 @@ namespace Elnovex
 			if (doTweenAnimation != null)
 			{
 				// Rewound first so a repeated call restarts the enter tween from its start.
-				dialogGO.GetComponent<DOTweenAnimation>().DORewind();
-	            dialogGO.GetComponent<DOTweenAnimation>().DOPlayById("enter");
+				doTweenAnimation.DORewind();
+	            doTweenAnimation.DOPlayById("enter");
 			}
         }
 
@@ -200,8 +200,8 @@ namespace Elnovex
 			DOTweenAnimation doTweenAnimation = obj.GetComponent<DOTweenAnimation> ();
 			if (doTweenAnimation != null)
 			{
-				obj.GetComponent<DOTweenAnimation>().DORewind();
-				obj.GetComponent<DOTweenAnimation>().DOPlayById("enter");
+				doTweenAnimation.DORewind();
+				doTweenAnimation.DOPlayById("enter");
 			}
         }
 
