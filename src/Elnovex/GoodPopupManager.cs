@@ -891,7 +891,7 @@ namespace Elnovex
 			{
 				// currentInput must be the GoodPopupVerify set by ShowVerificationPopup.
 				GoodPopupVerify popup = currentInput as GoodPopupVerify;
-				toggleCallbackMethod(popup.ToogleValue);
+				toggleCallbackMethod(popup.ToggleValue);
 			}
 		}
 

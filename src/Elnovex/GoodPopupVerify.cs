@@ -6,7 +6,7 @@ namespace Elnovex
 		/// <summary> /// The toggle, wired when a toggle callback is given. /// </summary>
 		public UIToggle toggle;
 
-		public bool ToogleValue
+		public bool ToggleValue
 		{
 			get { return toggle.value; }
 		}
